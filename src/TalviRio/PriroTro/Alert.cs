@@ -1,6 +1,6 @@
 using System;
 using TMPro;
-using RequestAndResponse;
+using static TalviRio.PriroTro.RequestAndResponse;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 namespace TalviRio.PriroTro
 {
-    using RequestAndResponse;
+    using static TalviRio.PriroTro.RequestAndResponse;
     using System;
     using TMPro;
     using UnityEngine;

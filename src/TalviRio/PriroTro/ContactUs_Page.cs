@@ -1,6 +1,6 @@
 namespace TalviRio.PriroTro
 {
-    using RequestAndResponse;
+    using static TalviRio.PriroTro.RequestAndResponse;
     using TMPro;
     using UnityEngine;
     using UnityEngine.UI;
@@ -25,7 +25,7 @@ namespace TalviRio.PriroTro
             gameObject.GetComponent<DilogBox_2>().Open();
             // The page is filled from the server on every enable. On a failed request or an
             // unsuccessful reply, the warning alert's callback hides this page.
-            StartCoroutine(ServerController.GetRequest("https://admin.gameserver.example:8443/cmsContent/ContactUs", GameManager.Instance.AccessToken, (isError, pResponse) =>
+            StartCoroutine(ServerController.GetRequest(ServerManager.Api.contactus, GameManager.Instance.AccessToken, (isError, pResponse) =>
             {
                 if (!isError)
                 {

@@ -1,6 +1,6 @@
 namespace TalviRio.PriroTro
 {
-    using RequestAndResponse;
+    using static TalviRio.PriroTro.RequestAndResponse;
     using System.Collections.Generic;
     using TMPro;
     using UnityEngine;
@@ -148,7 +148,7 @@ namespace TalviRio.PriroTro
 
         private void ShowBalance()
         {
-            StartCoroutine(ServerController.GetRequest("https://admin.gameserver.example:8443/api/player/getWalletBalance", GameManager.Instance.AccessToken, (isError, pResponse) =>
+            StartCoroutine(ServerController.GetRequest(ServerManager.Api.WalletBalance, GameManager.Instance.AccessToken, (isError, pResponse) =>
             {
                 if (!isError)
                 {
@@ -200,7 +200,7 @@ namespace TalviRio.PriroTro
         /// </summary>
         private void RefreshBalance()
         {
-            StartCoroutine(ServerController.GetRequest("https://admin.gameserver.example:8443/api/player/refreshChips", GameManager.Instance.AccessToken, (isError, pResponse) =>
+            StartCoroutine(ServerController.GetRequest(ServerManager.Api.ReferashBalance, GameManager.Instance.AccessToken, (isError, pResponse) =>
             {
                 if (!isError)
                 {
@@ -222,7 +222,7 @@ namespace TalviRio.PriroTro
         {
             Loader.Instance.ShowLoader(true);
 
-            StartCoroutine(ServerController.GetRequest("https://admin.gameserver.example:8443/api/player/gameConfigurationList", GameManager.Instance.AccessToken, (isError, pResponse) =>
+            StartCoroutine(ServerController.GetRequest(ServerManager.Api.GameList, GameManager.Instance.AccessToken, (isError, pResponse) =>
             {
                 // The loader is hidden before the result is checked, so it also closes when the
                 // request fails.

@@ -1,6 +1,6 @@
 namespace TalviRio.PriroTro
 {
-    using RequestAndResponse;
+    using static TalviRio.PriroTro.RequestAndResponse;
     using UnityEngine;
     using UnityEngine.UI;
 
@@ -47,28 +47,28 @@ namespace TalviRio.PriroTro
             ContactUsBtn.onClick.AddListener(() =>
             {
                 SoundManager.Instance.Click_Fun();
-                Application.OpenURL("https://admin.gameserver.example:8443/cmsContent/ContactUs");
+                Application.OpenURL(ServerManager.Api.contactus);
                 Close_Fun();
             });
 
             HelpAndSupportBtn.onClick.AddListener(() =>
             {
                 SoundManager.Instance.Click_Fun();
-                Application.OpenURL("https://admin.gameserver.example:8443/cmsContent/HelpAndSupport");
+                Application.OpenURL(ServerManager.Api.helpandsupport);
                 Close_Fun();
             });
 
             TermsAndConditionsBtn.onClick.AddListener(() =>
             {
                 SoundManager.Instance.Click_Fun();
-                Application.OpenURL("https://admin.gameserver.example:8443/cmsContent/TermsAndConditions");
+                Application.OpenURL(ServerManager.Api.termsandconditions);
                 Close_Fun();
             });
 
             PrivacyPolicyBtn.onClick.AddListener(() =>
             {
                 SoundManager.Instance.Click_Fun();
-                Application.OpenURL("https://admin.gameserver.example:8443/cmsContent/PrivacyPolicy");
+                Application.OpenURL(ServerManager.Api.privacypolicy);
                 Close_Fun();
             });
 
@@ -125,7 +125,7 @@ namespace TalviRio.PriroTro
                         // token.
                         Request.authorization = GameManager.Instance.AccessToken;
 
-                        StartCoroutine(ServerController.PostRequest("https://admin.gameserver.example:8443/api/player/deleteAccount", GameManager.Instance.AccessToken, JsonUtility.ToJson(Request), (isError, pResponse) =>
+                        StartCoroutine(ServerController.PostRequest(ServerManager.Api.deleteAccount_Api, GameManager.Instance.AccessToken, JsonUtility.ToJson(Request), (isError, pResponse) =>
                         {
                             if (!isError)
                             {

@@ -1,6 +1,6 @@
 namespace TalviRio.PriroTro
 {
-    using RequestAndResponse;
+    using static TalviRio.PriroTro.RequestAndResponse;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 using TMPro;
 using DG.Tweening;
-using RequestAndResponse;
+using static TalviRio.PriroTro.RequestAndResponse;
 using UnityEngine;
 
 namespace TalviRio.PriroTro

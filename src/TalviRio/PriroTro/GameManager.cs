@@ -117,7 +117,7 @@ namespace TalviRio.PriroTro
         public void GetBasicData()
         {
             // Load basic data....
-            StartCoroutine(ServerController.GetRequest("https://admin.gamehub.example:8443/api/guest/loadBasicData", "",
+            StartCoroutine(ServerController.GetRequest(ServerManager.Api.loadBasicData, "",
             (isError, pResponse) =>
             {
                 if (!isError)

@@ -426,7 +426,7 @@ namespace TalviRio.PriroTro
         {
             Loader.Instance.ShowLoader(true);
 
-            StartCoroutine(ServerController.GetRequest("https://server.example:8443/api/player/getPayTables", GameManager.Instance.AccessToken, (isError, pResponse) =>
+            StartCoroutine(ServerController.GetRequest(ServerManager.Api.PayTables, GameManager.Instance.AccessToken, (isError, pResponse) =>
            {
                Loader.Instance.ShowLoader(false);
                if (!isError)
@@ -658,7 +658,7 @@ namespace TalviRio.PriroTro
                 request.bonusBet = 0;
             }
 
-            StartCoroutine(ServerController.PostRequest("https://server.example:8443/api/player/gamePlay/deal",
+            StartCoroutine(ServerController.PostRequest(ServerManager.Api.Deal,
             GameManager.Instance.AccessToken, JsonUtility.ToJson(request),
             (isError, pResponse) =>
             {
@@ -1023,7 +1023,7 @@ namespace TalviRio.PriroTro
             // sent as it is.
             request.heldCards = Deal_response.responsePacket.dealCards;
 
-            StartCoroutine(ServerController.PostRequest("https://server.example:8443/api/player/gamePlay/draw",
+            StartCoroutine(ServerController.PostRequest(ServerManager.Api.Draw,
             GameManager.Instance.AccessToken, JsonUtility.ToJson(request),
             (isError, pResponse) =>
             {

@@ -277,15 +277,15 @@ namespace TalviRio.PriroTro
             // Open Help Page...
             if (GameManager.Instance.GameTypeName == "CLASSIC")
             {
-                Application.OpenURL("https://admin.gamehub.example:8443/cmsContent/HelpOfClassic");
+                Application.OpenURL(ServerManager.Api.ClassicHelp);
             }
             else if (GameManager.Instance.GameTypeName == "PROFESSIONAL")
             {
-                Application.OpenURL("https://admin.gamehub.example:8443/cmsContent/HelpOfProfessional");
+                Application.OpenURL(ServerManager.Api.ProfessionalHelp);
             }
             else if (GameManager.Instance.GameTypeName == "SCREAMINS_HOT")
             {
-                Application.OpenURL("https://admin.gamehub.example:8443/cmsContent/HelpOfScreaminsHot");
+                Application.OpenURL(ServerManager.Api.ScreaminHelp);
             }
             Close_Fun();
         }
@@ -300,7 +300,7 @@ namespace TalviRio.PriroTro
             // Save the denomination data
             RequestAndResponse.Denomination_Request requestPacket = new RequestAndResponse.Denomination_Request();
             requestPacket.denomination = GameManager.Instance.denomination_List[GameManager.Instance.Denomination_index].value;
-            StartCoroutine(ServerController.PostRequest("https://admin.gamehub.example:8443/api/player/updateDenomination", GameManager.Instance.AccessToken, JsonUtility.ToJson(requestPacket),
+            StartCoroutine(ServerController.PostRequest(ServerManager.Api.UpdateDenomination, GameManager.Instance.AccessToken, JsonUtility.ToJson(requestPacket),
                 (isError, pResponse) =>
                 {
                     if (isError)
@@ -338,7 +338,7 @@ namespace TalviRio.PriroTro
             // Save the denomination data
             RequestAndResponse.Denomination_Request requestPacket = new RequestAndResponse.Denomination_Request();
             requestPacket.denomination = GameManager.Instance.denomination_List[GameManager.Instance.Denomination_index].value;
-            StartCoroutine(ServerController.PostRequest("https://admin.gamehub.example:8443/api/player/updateDenomination", GameManager.Instance.AccessToken, JsonUtility.ToJson(requestPacket),
+            StartCoroutine(ServerController.PostRequest(ServerManager.Api.UpdateDenomination, GameManager.Instance.AccessToken, JsonUtility.ToJson(requestPacket),
                 (isError, pResponse) =>
                 {
                     if (isError)

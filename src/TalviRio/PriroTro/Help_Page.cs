@@ -19,7 +19,7 @@ namespace TalviRio.PriroTro
             HeaderText.text = string.Empty;
             DetailsText.text = string.Empty;
             gameObject.GetComponent<DilogBox_2>().Open();
-            StartCoroutine(ServerController.GetRequest("https://admin.gamehub.example:8443/cmsContent/HelpAndSupport", GameManager.Instance.AccessToken,
+            StartCoroutine(ServerController.GetRequest(ServerManager.Api.helpandsupport, GameManager.Instance.AccessToken,
                 (isError, pResponse) =>
                 {
                     if (!isError)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using RequestAndResponse;
+using static TalviRio.PriroTro.RequestAndResponse;
 
 namespace TalviRio.PriroTro
 {
@@ -125,7 +125,7 @@ namespace TalviRio.PriroTro
 
         private void GetLeaderBoardData()
         {
-            StartCoroutine(ServerController.GetRequest("https://admin.gameserver.example:8443/api/player/getLeaderBoardDataV2", GameManager.Instance.AccessToken, (bool isError, string pResponse) => {
+            StartCoroutine(ServerController.GetRequest(ServerManager.Api.GetLeaderBoardDataV2, GameManager.Instance.AccessToken, (bool isError, string pResponse) => {
                 if (!isError)
                 {
                     Loader.Instance.ShowLoader(false);

@@ -1,5 +1,5 @@
 using TalviRio.PriroTro;
-using RequestAndResponse;
+using static TalviRio.PriroTro.RequestAndResponse;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -294,7 +294,7 @@ namespace TalviRio.PriroTro
             //Login Button...
             T_C_Log_Btn.onClick.AddListener(() =>
             {
-                Application.OpenURL("https://admin.cardroom.example:8443/cmsContent/TermsAndConditions");
+                Application.OpenURL(ServerManager.Api.termsandconditions);
             });
 
             // Checks run in a fixed order: username, password, then the terms toggle. Only the
@@ -330,7 +330,7 @@ namespace TalviRio.PriroTro
                     // No access token is passed because the user is not logged in yet. The
                     // callback runs when the coroutine finishes. If isError is true, pResponse
                     // carries the error text shown to the user.
-                    StartCoroutine(ServerController.PostRequest("https://admin.cardroom.example:8443/api/guest/login", null, JsonUtility.ToJson(Payload), (isError, pResponse) =>
+                    StartCoroutine(ServerController.PostRequest(ServerManager.Api.login_Api, null, JsonUtility.ToJson(Payload), (isError, pResponse) =>
                     {
                         if (isError)
                         {
@@ -392,7 +392,7 @@ namespace TalviRio.PriroTro
             //Reg. Button...
             T_C_Reg_Btn.onClick.AddListener(() =>
             {
-                Application.OpenURL("https://admin.cardroom.example:8443/cmsContent/TermsAndConditions");
+                Application.OpenURL(ServerManager.Api.termsandconditions);
             });
 
             // The check order is username, password, confirmation, terms toggle, then whether the
@@ -445,7 +445,7 @@ namespace TalviRio.PriroTro
 
                         // Registration does not log in. A successful reply only returns the user
                         // to the login view.
-                        StartCoroutine(ServerController.PostRequest("https://admin.cardroom.example:8443/api/guest/register", null, JsonUtility.ToJson(Payload), (isError, pResponse) =>
+                        StartCoroutine(ServerController.PostRequest(ServerManager.Api.rigister_Api, null, JsonUtility.ToJson(Payload), (isError, pResponse) =>
                         {
                             if (isError)
                             {

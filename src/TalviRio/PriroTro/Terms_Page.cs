@@ -29,7 +29,7 @@ namespace TalviRio.PriroTro
             gameObject.GetComponent<DilogBox_2>().Open();
             // The request is sent with the current access token, which is empty before login. Each
             // enable starts a new request.
-            StartCoroutine(ServerController.GetRequest("https://admin.cardroom.example:8443/cmsContent/TermsAndConditions",
+            StartCoroutine(ServerController.GetRequest(ServerManager.Api.termsandconditions,
                 GameManager.Instance.AccessToken, (isError, pResponse) =>
                 {
                     if (isError)
