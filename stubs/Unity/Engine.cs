@@ -195,7 +195,11 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (GameObject go in roots.ToList()) go.destroyed = true;
+            foreach (GameObject go in AllObjects().ToList())
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             roots.Clear();
             pendingDestroy.Clear();
             inFlight.Clear();

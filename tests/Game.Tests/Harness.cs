@@ -46,7 +46,7 @@ public abstract class GameTest
 {
     protected Server Server = Server.Shared;
     protected readonly string Prefs = Directory.CreateTempSubdirectory("prefs").FullName;
-    protected static readonly string Name = "p" + Guid.NewGuid().ToString("N")[..8];
+    protected readonly string Name = "p" + Guid.NewGuid().ToString("N")[..8];
 
     /// <summary>Starts the game as the start does: scene 0, then the frames.</summary>
     protected void Start() => Program.Boot(Server.Url, Prefs);
