@@ -147,7 +147,9 @@ namespace UnityStandIn
         {
             GameObject go = t.gameObject;
             if (!go.activeInHierarchy) return;
-            string path = parentPath == "" ? go.name : parentPath + "/" + go.name;
+            var same = (t.parent != null ? t.parent.children : Engine.roots.Select(r => r.transform).ToList()).Where(s => s.gameObject.name == go.name).ToList();
+            string step = same.Count > 1 ? go.name + "#" + (same.IndexOf(t) + 1) : go.name;
+            string path = parentPath == "" ? step : parentPath + "/" + step;
             var parts = new List<string>();
             foreach (Component c in go.components)
                 switch (c)

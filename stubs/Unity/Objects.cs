@@ -89,7 +89,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
         public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
-        public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -110,7 +110,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag = "Untagged";
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
     }
 
     public class Transform : Component, IEnumerable
@@ -150,11 +150,11 @@ namespace UnityEngine
                 foreach (Transform d in c.SelfAndDescendants()) yield return d;
         }
 
-        public new T GetComponentInChildren<T>()
+        public new T GetComponentInChildren<T>(bool includeInactive = false)
         {
             foreach (Transform t in SelfAndDescendants())
             {
-                if (!t.gameObject.activeInHierarchy) continue;
+                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
                 T c = t.gameObject.GetComponent<T>();
                 if (c != null) return c;
             }

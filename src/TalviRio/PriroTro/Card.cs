@@ -194,7 +194,7 @@ namespace TalviRio.PriroTro
                 else if (card.bonusCardMultiplier > 0)
                 {
                     bonous_Obj.SetActive(isActivate);
-                    TMP_Text bonous_text = bonous_Obj.GetComponentInChildren<TMP_Text>();
+                    TMP_Text bonous_text = bonous_Obj.GetComponentInChildren<TMP_Text>(true);
                     bonous_text.text = card.bonusCardMultiplier + "X";
                 }
             }

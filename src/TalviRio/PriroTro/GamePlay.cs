@@ -940,7 +940,7 @@ namespace TalviRio.PriroTro
                 foreach (GameObject Obj in Screamins_hot_Text)
                 {
                     Obj.SetActive(false);
-                    Obj.GetComponentInChildren<TMP_Text>().text = "";
+                    Obj.GetComponentInChildren<TMP_Text>(true).text = "";
                 }
                 ResultShow = true;
                 string json = Deal_response.responsePacket.screamingHotBonusJson;
@@ -2080,11 +2080,11 @@ namespace TalviRio.PriroTro
                     PlayAgain_Obj.SetActive(isFirstGame);
                     if (isSpin)
                     {
-                        PlayAgain_Obj.GetComponentInChildren<TMP_Text>().text = "Free Plays";
+                        PlayAgain_Obj.GetComponentInChildren<TMP_Text>(true).text = "Free Plays";
                     }
                     else
                     {
-                        PlayAgain_Obj.GetComponentInChildren<TMP_Text>().text = "Play Again";
+                        PlayAgain_Obj.GetComponentInChildren<TMP_Text>(true).text = "Play Again";
                     }
                     if (GameManager.Instance.GameTypeName == "PROFESSIONAL")
                     {
