@@ -59,7 +59,7 @@ namespace TalviRio.Start
             levels.SloatGame = new LevelLoader.Levels { index = 3, name = "Game" };
             levels.KenoGame = new LevelLoader.Levels { index = 3, name = "Game" };
 
-            CheckInternet internet = Make<CheckInternet>("CheckInternet");
+            CheckInternet internet = Make<CheckInternet>("CheckInternet", manager.gameObject);
             GameObject message = Obj("Message_Obj", internet.gameObject, false);
             message.AddComponent<DilogBox>();
             Set(internet, "Message_Obj", message);
@@ -69,7 +69,7 @@ namespace TalviRio.Start
             Splash splash = Make<Splash>("Splash");
             Set(splash, "SplashTime", 5f);
 
-            FillAll(sound.gameObject, loader.gameObject, manager.gameObject, levels.gameObject, internet.gameObject, splash.gameObject);
+            FillAll(sound.gameObject, loader.gameObject, manager.gameObject, levels.gameObject, splash.gameObject);
             Get<TMP_Text>(internet, "conectionErrorText").text = "No Internet Connection";
             Get<Button>(internet, "tryAgainButton").transform.GetChild(0).GetComponent<TMP_Text>().text = "Try Again";
         }
