@@ -31,7 +31,8 @@ public sealed class Server
     {
         var request = new HttpRequestMessage(HttpMethod.Post, Url + path) { Content = JsonContent.Create(body) };
         if (token != null) request.Headers.TryAddWithoutValidation("Authorization", token);
-        return JsonNode.Parse(http.Send(request).Content.ReadAsStringAsync().Result);
+        string reply = http.Send(request).Content.ReadAsStringAsync().Result;
+        return reply == "" ? null : JsonNode.Parse(reply);
     }
 
     /// <summary>Registers a player and returns the raw login reply.</summary>
