@@ -108,9 +108,9 @@ public class Game
     }
 
     /// <summary>For the tests: what the server stored for a player.</summary>
-    public (string country, bool age18, bool age21, double balance) Stored(string name)
+    public (string country, bool age18, bool age21, double balance, double denomination) Stored(string name)
     {
-        lock (gate) return players.TryGetValue(name, out Player p) ? (p.Country, p.Age18, p.Age21, p.Balance) : default;
+        lock (gate) return players.TryGetValue(name, out Player p) ? (p.Country, p.Age18, p.Age21, p.Balance, p.Denomination) : default;
     }
 
     public IResult Page(string page) =>

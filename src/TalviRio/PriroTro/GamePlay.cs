@@ -827,7 +827,7 @@ namespace TalviRio.PriroTro
         IEnumerator ShowAnimation_GiftAndCardBonous()
         {
             yield return new WaitForSeconds(0.1f);
-            if (Deal_response.responsePacket.bonus)
+            if (Deal_response.responsePacket.bonus && GameManager.Instance.GameTypeName == "PROFESSIONAL")
             {
 
                 if (Deal_response.responsePacket.dealCards.Count > 0)
