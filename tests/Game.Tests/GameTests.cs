@@ -277,4 +277,42 @@ public class GameTests : GameTest
         Host.Click("warning_Obj/ok_btn");
         Assert.True(Until(() => Host.ActiveScene == 2, 1));
     }
+
+    [Fact]
+    public void WonSpinOpensTheWheelAndTheFreeGamesCountDownToThePayout()
+    {
+        EnterGame(1);
+        FixDeal("SPIN", 2);
+        Host.Click("betMax_Btn");
+        Assert.True(Until(() => Shown("draw_Btn"), 20));
+        Host.Run(0.1f);
+        for (int i = 1; i <= 4; i++) Host.Click(Hand(1, i));
+        Host.Click("draw_Btn");
+        Assert.True(Until(() => Shown("SpinWheel_Obj") && Shown("uiSpinButton"), 30), Host.Screen() + string.Join("\n", Host.Log.Where(l => !l.StartsWith("Sound"))));
+        SpinWheel wheel = Host.Get<SpinWheel>("SpinWheel_Obj");
+        int hands = TalviRio.Start.SceneKit.Get<int>(wheel, "spinWheelCounter");
+        Host.Run(0.6f);
+        Host.Click("uiSpinButton");
+        Assert.True(Until(() => Shown("uiCloseButton"), 8));
+        Assert.Equal($"You Won {hands} Free Hands", Text("wonText"));
+        Host.Click("uiCloseButton");
+        Host.Frame();
+        Assert.True(Shown("animatorWork/Spin_Obj(Clone)#1"));
+        Assert.True(Until(() => !Shown("SpinWheel_Obj") && Host.Find("animatorWork/Spin_Obj(Clone)") == null, 3));
+        Assert.Equal($"Free Games Remaining {hands / 3}", Text("Countdown_Text"));
+        Assert.Equal("Free Plays", Text("PlayAgain_Obj/Text"));
+        double balance = Server.State.Stored(Name).balance;
+        for (int game = hands / 3 - 1; game >= 0; game--)
+        {
+            Host.Click("deal_Btn");
+            Assert.Equal($"Free Games Remaining {game}", Text("Countdown_Text"));
+            Assert.True(Until(() => Shown("draw_Btn"), 20));
+            if (game == hands / 3 - 1) Assert.Equal(balance, Server.State.Stored(Name).balance);
+            Draw();
+        }
+        Assert.Equal("Play Again", Text("PlayAgain_Obj/Text"));
+        Assert.False(Shown("FooterTry_Deal_Spin"));
+        long run = (long)Math.Round(Server.State.Stored(Name).balance * 100) - (100000 - 20);
+        Assert.Equal(run.ToString(), Text("win_Text"));
+    }
 }
