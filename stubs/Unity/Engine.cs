@@ -142,7 +142,11 @@ namespace UnityEngine
                 }
 
             RunCoroutines(false);
-            foreach (Action<float> tween in tweens.ToList()) tween(Time.time);
+            foreach (Action<float> tween in tweens.ToList())
+            {
+                try { tween(Time.time); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
             foreach (MonoBehaviour mb in Live())
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "LateUpdate");
             RunCoroutines(true);

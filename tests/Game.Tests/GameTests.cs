@@ -224,6 +224,7 @@ public class GameTests : GameTest
     public void ScreaminsHotMeteorsRevealEachHandsMultiplierAndShiftTheLeftContainer()
     {
         EnterGame(3);
+        FixDeal("2X", 0);
         Host.Click("betMax_Btn");
         Assert.Equal("15+10", Text("bet_Text"));
         Assert.True(Shown("S_betMax_ActiveObj_1"));

@@ -19,9 +19,9 @@ public sealed class Server
     public GameServer.Game State { get; }
     readonly HttpClient http = new();
 
-    public Server(string idleTimeout)
+    public Server(string idleTimeout, int seed = 7)
     {
-        WebApplication app = ServerApp.Create(new[] { "--urls", "http://127.0.0.1:0", "--seed", "7", "--idle-timeout", idleTimeout }, out GameServer.Game state);
+        WebApplication app = ServerApp.Create(new[] { "--urls", "http://127.0.0.1:0", "--seed", seed.ToString(), "--idle-timeout", idleTimeout }, out GameServer.Game state);
         app.StartAsync().Wait();
         State = state;
         Url = app.Urls.First();
