@@ -131,14 +131,26 @@ public class GameTests : GameTest
         Host.Click("betUp_Btn");
         Host.Click("betUp_Btn");
         FixDeal();
-        DealAndHoldAces();
+        Host.Click("deal_Btn");
+        Host.Frame();
+        Host.Click("SkipBtn");
+        Assert.Equal(0, Host.Get<GamePlay>("GamePlay").AnimationSpeed);
+        Assert.True(Until(() => Shown("draw_Btn"), 3));
+        Host.Run(0.1f);
+        Assert.Equal(0.05f, Host.Get<GamePlay>("GamePlay").AnimationSpeed);
+        for (int i = 1; i <= 4; i++) Host.Click(Hand(1, i));
         Assert.True(Shown(Hand(1, 1) + "/heldCard_Obj"));
         Host.Click(Hand(1, 4));
         Assert.False(Shown(Hand(1, 4) + "/heldCard_Obj"));
         Host.Click(Hand(1, 4));
         Host.Frame();
         Assert.Equal(("Image/Card/NormalDeck/C_A", "Image/GamePlay/CLASSIC/Card"), (Sprite(Hand(3, 4) + "/Another_img_Obj"), Sprite(Hand(3, 5) + "/Another_img_Obj")));
-        Draw();
+        Host.Run(0.1f);
+        Host.Click("draw_Btn");
+        Assert.True(Until(() => Shown("SkipBtn_D"), 2));
+        Host.Click("SkipBtn_D");
+        Assert.True(Shown("deal_Btn") && !Shown("SkipBtn_D"));
+        Host.Run(3);
         for (int hand = 1; hand <= 3; hand++)
         {
             Assert.Equal("Image/Card/NormalDeck/S_A", Sprite(Hand(hand, 1) + "/Another_img_Obj"));
@@ -204,6 +216,8 @@ public class GameTests : GameTest
         Host.Click("menu_Btn");
         Host.Run(0.6f);
         Host.Click("bonousCard_Btn");
+        Host.Slide("bonousCARD_Slider", 4);
+        Assert.Equal(4, Host.Get<GamePlay>("GamePlay").bonusCardIndex);
         Host.Click("close_Button");
         Host.Run(1);
         Host.Click("BonousCard#3/UpperBtn");
@@ -258,6 +272,12 @@ public class GameTests : GameTest
         Assert.False(Shown("bonousCard_Btn"));
         Host.Click("payout_Container/payout_Prefab(Clone)#2");
         Assert.Equal(("Passion Play Classic 8/5 Jacks or Better ", "Bonus Level: FULL HOUSE"), (Header(), Text("bonusApplicable_Text")));
+        Host.Click("denomination_Container/denomination_Prefab(Clone)#3");
+        Host.Click("close_Button");
+        Host.Run(1);
+        Assert.Equal(0.25, Server.State.Stored(Name).denomination);
+        Host.Click("menu_Btn");
+        Host.Run(0.6f);
         Host.Click("denomination_Container/denomination_Prefab(Clone)#4");
         Assert.Equal(("1 CREDIT = 1.00", "1000"), (Text("denomination_Text"), Text("balance_Text")));
         Host.Slide("volume_Slider", 5);
