@@ -11,15 +11,6 @@ public class GameTests : GameTest
 {
     string token;
 
-    void EnterGame(int cell)
-    {
-        token = StartLoggedIn(Name);
-        Host.Run(0.5f);
-        Host.Click("gameListPrefab(Clone)#" + cell);
-        Assert.True(Until(() => Host.ActiveScene == 3, 1));
-        Host.Run(1);
-    }
-
     static object Card(string suit, string rank) => new { suit, rank };
     static readonly object[] FourAces = { Card("S", "A"), Card("H", "A"), Card("D", "A"), Card("C", "A"), Card("S", "2") };
 
@@ -48,7 +39,7 @@ public class GameTests : GameTest
     [Fact]
     public void EnteringAGameShowsItsTableBalanceAndDealState()
     {
-        EnterGame(1);
+        token = EnterGame(1);
         Assert.Equal("Passion Play Classic 9/6 Jacks or Better ", Header());
         Assert.Equal("Bonus Level: THREE OF A KIND", Text("bonusApplicable_Text"));
         Assert.Equal((5, 4), (Host.Find("PayTable_Container0").transform.childCount, Host.Find("PayTable_Container1").transform.childCount));
@@ -71,7 +62,7 @@ public class GameTests : GameTest
     [Fact]
     public void BetUpWalksTheBetListAndMaxBetDeals()
     {
-        EnterGame(1);
+        token = EnterGame(1);
         Assert.Equal(("1", "1", "0", "0"), (Text("bet_Text"), Text("betValue#1"), Text("betValue#2"), Text("betValue#3")));
         Assert.False(Shown("Card_Container#2"));
         var labels = new List<string>();
@@ -92,7 +83,7 @@ public class GameTests : GameTest
     [Fact]
     public void DealRevealsTheCardsOneByOneAndChargesTheBalance()
     {
-        EnterGame(1);
+        token = EnterGame(1);
         FixDeal();
         Host.Click("deal_Btn");
         Assert.True(Until(() => Sprite(Hand(1, 1) + "/Another_img_Obj") == "Image/Card/NormalDeck/S_A", 1));
@@ -105,7 +96,7 @@ public class GameTests : GameTest
     [Fact]
     public void FailedDealsAlertThenLeaveTheGame()
     {
-        EnterGame(1);
+        token = EnterGame(1);
         for (int i = 0; i < 50; i++)
             Server.Call("/api/player/gamePlay/deal", new { gameConfigRecordId = "G1", dealHandCount = 3, bet = 5, bonus = true, bonusBet = 5, denomination = 1.0 }, token);
         Host.Click("deal_Btn");
@@ -127,7 +118,7 @@ public class GameTests : GameTest
     [Fact]
     public void HoldAndDrawRevealsEachHandPaysTheWinsAndOffersPlayAgain()
     {
-        EnterGame(1);
+        token = EnterGame(1);
         Host.Click("betUp_Btn");
         Host.Click("betUp_Btn");
         FixDeal();
@@ -165,7 +156,7 @@ public class GameTests : GameTest
     [Fact]
     public void WinsOfThreeHundredShowTheResultPanelAndSkipCutsItsCount()
     {
-        EnterGame(1);
+        token = EnterGame(1);
         for (int i = 0; i < 6; i++) Host.Click("betUp_Btn");
         FixDeal();
         DealAndHoldAces();
@@ -182,7 +173,7 @@ public class GameTests : GameTest
     [Fact]
     public void SpeedButtonCyclesThreeLevels()
     {
-        EnterGame(1);
+        token = EnterGame(1);
         GamePlay play = Host.Get<GamePlay>("GamePlay");
         var seen = new List<(float, int)>();
         for (int i = 0; i < 3; i++)
@@ -198,7 +189,7 @@ public class GameTests : GameTest
     [InlineData("SPIN", "Deal_Result_Spin")]
     public void BonusWheelStopsOnTheSelectedSlotAndTheHandlerShowsIt(string pick, string panel)
     {
-        EnterGame(1);
+        token = EnterGame(1);
         FixDeal(pick, 7);
         Host.Click("betMax_Btn");
         Assert.True(Until(() => Shown("draw_Btn"), 20));
@@ -212,7 +203,7 @@ public class GameTests : GameTest
     [Fact]
     public void ProfessionalBonusCardIsPickedSlidesAndShowsOnTheCard()
     {
-        EnterGame(2);
+        token = EnterGame(2);
         Host.Click("menu_Btn");
         Host.Run(0.6f);
         Host.Click("bonousCard_Btn");
@@ -237,7 +228,7 @@ public class GameTests : GameTest
     [Fact]
     public void ScreaminsHotMeteorsRevealEachHandsMultiplierAndShiftTheLeftContainer()
     {
-        EnterGame(3);
+        token = EnterGame(3);
         FixDeal("2X", 0);
         Host.Click("betMax_Btn");
         Assert.Equal("15+10", Text("bet_Text"));
@@ -261,7 +252,7 @@ public class GameTests : GameTest
     [Fact]
     public void GameMenuSwitchesTableDenominationVolumeAndDeckThenSavesTheDenomination()
     {
-        EnterGame(1);
+        token = EnterGame(1);
         FixDeal();
         DealAndHoldAces();
         Draw();
@@ -302,7 +293,7 @@ public class GameTests : GameTest
     [Fact]
     public void WonSpinOpensTheWheelAndTheFreeGamesCountDownToThePayout()
     {
-        EnterGame(1);
+        token = EnterGame(1);
         FixDeal("SPIN", 2);
         Host.Click("betMax_Btn");
         Assert.True(Until(() => Shown("draw_Btn"), 20));

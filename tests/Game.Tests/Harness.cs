@@ -63,6 +63,17 @@ public abstract class GameTest
         return JsonNode.Parse(reply)["responsePacket"]["secreteKey"].ToString();
     }
 
+    /// <summary>Logs in and opens the game of the dashboard's N-th cell; returns the token.</summary>
+    protected string EnterGame(int cell)
+    {
+        string token = StartLoggedIn(Name);
+        Host.Run(0.5f);
+        Host.Click("gameListPrefab(Clone)#" + cell);
+        Assert.True(Until(() => Host.ActiveScene == 3, 1));
+        Host.Run(1);
+        return token;
+    }
+
     protected static bool Until(Func<bool> condition, float seconds = 10) => Host.RunUntil(condition, seconds);
     protected static bool Shown(string path) => Host.Find(path) is GameObject go && go.activeInHierarchy;
     protected static string Text(string path) => Host.Text(path);

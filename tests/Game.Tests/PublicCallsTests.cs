@@ -158,11 +158,7 @@ public class PublicCallsTests : GameTest
     [Fact]
     public void BetCoinsFlyFromTheBetToItsEndAndAreGoneWhenTheyLand()
     {
-        token = StartLoggedIn(Name);
-        Host.Run(0.5f);
-        Host.Click("gameListPrefab(Clone)#1");
-        Assert.True(Until(() => Host.ActiveScene == 3, 1));
-        Host.Run(1);
+        EnterGame(1);
         AnimatorWork work = Host.Get<AnimatorWork>("animatorWork");
         Position bet = SceneKit.Get<Position>(work, "BetPosition");
         bet.StartPosition.position = new Vector3(0, 0, 0);
@@ -179,16 +175,10 @@ public class PublicCallsTests : GameTest
         Assert.Null(Host.Find("Coin_Obj(Clone)"));
     }
 
-    string token;
-
     [Fact]
     public void ProfessionalStateReportsAPickOnClick()
     {
-        token = StartLoggedIn(Name);
-        Host.Run(0.5f);
-        Host.Click("gameListPrefab(Clone)#2");
-        Assert.True(Until(() => Host.ActiveScene == 3, 1));
-        Host.Run(1);
+        EnterGame(2);
         Card card = Host.Get<Card>("Card_Container#1/Card_Obj(Clone)#2");
         var picks = new List<(bool, int)>();
         card.ShowData_Profesenal(7, false, (b, id) => picks.Add((b, id)));
