@@ -821,8 +821,8 @@ namespace TalviRio.PriroTro
             }
         }
         /// <summary>
-        /// A bonus round shows the bonus card at the first dealt card with a multiplier of 0 or
-        /// more. Its completion continues to DealAllDataShow. Without a bonus it continues at once.
+        /// A professional bonus round shows the bonus card at the first dealt card with a multiplier of 0 or
+        /// more. Its completion continues to DealAllDataShow. Otherwise it continues at once.
         /// </summary>
         IEnumerator ShowAnimation_GiftAndCardBonous()
         {
