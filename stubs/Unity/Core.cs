@@ -60,7 +60,6 @@ namespace UnityEngine
     {
         internal static System.Random rng = new System.Random();
         public static int Range(int min, int max) => rng.Next(min, max);
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 
     public enum KeyCode { None, Escape }
@@ -182,9 +181,9 @@ namespace UnityEngine
 
     public class Sprite : Object { }
     public class AudioClip : Object { }
-    public class Texture : Object { public int width, height; }
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
+        public int width, height;
         internal byte[] data;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
@@ -223,7 +222,6 @@ namespace UnityEngine
     {
         public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
     }
 
     public class CanvasGroup : Behaviour

@@ -67,7 +67,6 @@ namespace UnityEngine.Networking
         internal readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public bool isDone => result != Result.InProgress;
         public bool isNetworkError => result == Result.ConnectionError;
         public bool isHttpError => result == Result.ProtocolError;
@@ -92,7 +91,6 @@ namespace UnityEngine.Networking
                 if (failure != null) { result = Result.ConnectionError; error = Http.ConnectionError(failure); }
                 else
                 {
-                    responseCode = (int)response.StatusCode;
                     downloadHandler?.Receive(body);
                     if (!response.IsSuccessStatusCode) { result = Result.ProtocolError; error = Http.ErrorOf(response); }
                     else if (downloadHandler != null && !downloadHandler.Accepts) { result = Result.DataProcessingError; error = "Failed to decode the downloaded data"; }

@@ -50,7 +50,6 @@ namespace UnityEngine
             if (original is Component oc) return copy.components[source.components.IndexOf(oc)] as T;
             return copy as T;
         }
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
     }
 
     public class GameObject : Object
@@ -60,7 +59,6 @@ namespace UnityEngine
         internal bool keep;
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
@@ -88,7 +86,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
-        public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 
@@ -108,7 +105,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag = "Untagged";
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
     }
@@ -197,7 +193,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-        public void StopCoroutine(Coroutine co) { co.done = true; coroutines.Remove(co); }
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in coroutines) co.done = true;
@@ -206,8 +201,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => invokes.Add((methodName, Time.time + time));
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.method == methodName);
-        public void CancelInvoke() => invokes.Clear();
-        public bool IsInvoking(string methodName) => invokes.Any(i => i.method == methodName);
 
         public static void print(object message) => Debug.Log(message);
     }

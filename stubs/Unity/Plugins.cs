@@ -188,9 +188,7 @@ namespace EasyUI.PickerWheelUI
     [Serializable]
     public class WheelPiece
     {
-        public string Label;
         public int Amount;
-        public float Chance = 100f;
     }
 
     public class PickerWheel : MonoBehaviour
@@ -198,7 +196,7 @@ namespace EasyUI.PickerWheelUI
         public List<WheelPiece> wheelPieces = new List<WheelPiece>();
         public int index;
         public float spinDuration = 4f;
-        public bool IsSpinning { get; private set; }
+        bool spinning;
         UnityAction onSpinStart;
         UnityAction<WheelPiece> onSpinEnd;
 
@@ -207,8 +205,8 @@ namespace EasyUI.PickerWheelUI
 
         public void Spin()
         {
-            if (IsSpinning || wheelPieces.Count == 0) return;
-            IsSpinning = true;
+            if (spinning || wheelPieces.Count == 0) return;
+            spinning = true;
             onSpinStart?.Invoke();
             float pieceAngle = 360f / wheelPieces.Count;
             float from = transform.localEulerAngles.z;
@@ -216,7 +214,7 @@ namespace EasyUI.PickerWheelUI
             LTDescr.Start(transform, spinDuration, t => transform.localEulerAngles = new Vector3(0, 0, from + (to - from) * t))
                 .setEaseOutExpo().setOnComplete(() =>
                 {
-                    IsSpinning = false;
+                    spinning = false;
                     onSpinEnd?.Invoke(wheelPieces[index]);
                 });
         }
