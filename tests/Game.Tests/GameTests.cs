@@ -313,18 +313,23 @@ public class GameTests : GameTest
         Assert.True(Until(() => !Shown("SpinWheel_Obj") && Host.Find("animatorWork/Spin_Obj(Clone)") == null, 3));
         Assert.Equal($"Free Games Remaining {hands / 3}", Text("Countdown_Text"));
         Assert.Equal("Free Plays", Text("PlayAgain_Obj/Text"));
-        double balance = Server.State.Stored(Name).balance;
+        string RunTotal() => ((long)Math.Round(Server.State.Stored(Name).balance * 100) - (100000 - 20)).ToString();
         for (int game = hands / 3 - 1; game >= 0; game--)
         {
+            double balance = Server.State.Stored(Name).balance;
+            Server.Call("/test/nextDeal", new { cards = new[] { Card("S", "J"), Card("H", "J"), Card("D", "2"), Card("C", "5"), Card("S", "9") }, pick = "2X" });
             Host.Click("deal_Btn");
             Assert.Equal($"Free Games Remaining {game}", Text("Countdown_Text"));
             Assert.True(Until(() => Shown("draw_Btn"), 20));
-            if (game == hands / 3 - 1) Assert.Equal(balance, Server.State.Stored(Name).balance);
+            Assert.Equal(balance, Server.State.Stored(Name).balance);
+            Host.Run(0.1f);
+            Host.Click(Hand(1, 1));
+            Host.Click(Hand(1, 2));
             Draw();
+            if (game > 0) Assert.Equal(RunTotal(), Text("spinWinTotal_Text"));
         }
         Assert.Equal("Play Again", Text("PlayAgain_Obj/Text"));
         Assert.False(Shown("FooterTry_Deal_Spin"));
-        long run = (long)Math.Round(Server.State.Stored(Name).balance * 100) - (100000 - 20);
-        Assert.Equal(run.ToString(), Text("win_Text"));
+        Assert.Equal(RunTotal(), Text("win_Text"));
     }
 }
