@@ -154,6 +154,13 @@ public class DashboardTests : GameTest
         Assert.Equal("Cannot resolve destination host", Text("warning_Obj/message_Text"));
         Assert.False(Shown("Menu_obj"));
         Assert.Equal(2, Host.ActiveScene);
+
+        Assert.True(Until(() => !Shown("warning_Obj"), 3));
+        OpenMenu();
+        Host.Click("DeleteAccountBtn");
+        Host.Run(0.6f);
+        Assert.Equal(("Yes Delete", "No", 1f), (Text("warning_Obj/ok_btn/Text"), Text("warning_Obj/close_btn/Text"), Host.Find("warning_Obj/box").transform.localScale.x));
+        Assert.StartsWith("Once you have been deleted account", Text("warning_Obj/message_Text"));
     }
 
     [Fact]

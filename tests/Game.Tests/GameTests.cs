@@ -331,5 +331,17 @@ public class GameTests : GameTest
         Assert.Equal("Play Again", Text("PlayAgain_Obj/Text"));
         Assert.False(Shown("FooterTry_Deal_Spin"));
         Assert.Equal(RunTotal(), Text("win_Text"));
+
+        FixDeal("SPIN", 2);
+        Host.Click("betMax_Btn");
+        Assert.True(Until(() => Shown("draw_Btn"), 20));
+        Host.Run(0.1f);
+        for (int i = 1; i <= 4; i++) Host.Click(Hand(1, i));
+        Host.Click("draw_Btn");
+        Assert.True(Until(() => Shown("SpinWheel_Obj") && Shown("uiSpinButton"), 30));
+        Assert.Equal("Spin", Text("uiSpinButton/Text"));
+        Host.Run(0.6f);
+        Host.Click("uiSpinButton");
+        Assert.True(Until(() => Shown("uiCloseButton"), 8));
     }
 }

@@ -60,8 +60,8 @@ namespace TalviRio.PriroTro
         /// </summary>
         private void OnEnable()
         {
-            ok_btn.GetComponentInChildren<TMP_Text>().text = "OK";
-            close_btn.GetComponentInChildren<TMP_Text>().text = "Cancel";
+            ok_btn.GetComponentInChildren<TMP_Text>(true).text = "OK";
+            close_btn.GetComponentInChildren<TMP_Text>(true).text = "Cancel";
             gameObject.GetComponent<DilogBox_2>().Open();
         }
 
@@ -173,8 +173,8 @@ namespace TalviRio.PriroTro
 
         public void SetBtnData(string OkBtn, string CloseBtn)
         {
-            ok_btn.GetComponentInChildren<TMP_Text>().text = OkBtn;
-            close_btn.GetComponentInChildren<TMP_Text>().text = CloseBtn;
+            ok_btn.GetComponentInChildren<TMP_Text>(true).text = OkBtn;
+            close_btn.GetComponentInChildren<TMP_Text>(true).text = CloseBtn;
         }
 
         /// <summary>

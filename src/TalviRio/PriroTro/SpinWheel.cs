@@ -51,7 +51,7 @@ namespace TalviRio.PriroTro
             closeBtn.interactable = true;
 
 
-            uiSpinButton.GetComponentInChildren<TMP_Text>().text = "Spin";
+            uiSpinButton.GetComponentInChildren<TMP_Text>(true).text = "Spin";
             uiCloseButton.gameObject.SetActive(false);
             uiSpinButton.gameObject.SetActive(true);
 
