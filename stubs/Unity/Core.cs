@@ -58,7 +58,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        internal static System.Random rng = new System.Random();
+        static readonly System.Random rng = new System.Random();
         public static int Range(int min, int max) => rng.Next(min, max);
     }
 
@@ -68,12 +68,10 @@ namespace UnityEngine
     public static class Debug
     {
         internal static readonly List<string> log = new List<string>();
-        internal static bool echo;
         static void Write(string kind, object message)
         {
             string line = kind + message;
             log.Add(line);
-            if (echo) Console.WriteLine(line);
         }
         public static void Log(object message) => Write("", message);
         public static void LogError(object message) => Write("Error: ", message);

@@ -19,7 +19,6 @@ namespace UnityEngine
         internal static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         internal static readonly List<(Task task, Action done)> inFlight = new List<(Task, Action)>();
         internal static readonly List<Action<float>> tweens = new List<Action<float>>();
-        internal static event Action afterFrame;
 
         internal static IEnumerable<GameObject> AllObjects() =>
             roots.ToList().SelectMany(r => r.transform.SelfAndDescendants()).Select(t => t.gameObject).Where(g => !g.destroyed);
@@ -158,7 +157,6 @@ namespace UnityEngine
                 DestroyNow(d.obj);
             }
             if (pendingLoad != null) pendingLoad.Advance();
-            afterFrame?.Invoke();
         }
 
         static void RunCoroutines(bool endOfFrame)
@@ -210,7 +208,6 @@ namespace UnityEngine
             tweens.Clear();
             pendingLoad = null;
             activeScene = -1;
-            afterFrame = null;
             Time.time = 0;
             Time.frameCount = 0;
         }

@@ -14,15 +14,12 @@ namespace UnityStandIn
 {
     public static class Host
     {
-        public static bool Composing => Engine.composing;
         public static IReadOnlyList<string> Log => Debug.log;
         public static IReadOnlyList<string> OpenedUrls => Application.openedUrls;
         public static IReadOnlyList<string> Sounds => AudioSource.played;
         public static bool QuitCalled => Application.quit;
         public static int ActiveScene => Engine.activeScene;
-        public static bool EchoLog { set => Debug.echo = value; }
         public static string PrefsFolder { set { PlayerPrefs.folder = value; PlayerPrefs.Reload(); } }
-        public static int Seed { set => UnityEngine.Random.rng = new System.Random(value); }
 
         public static void RegisterScene(int buildIndex, Action compose) => Engine.scenes[buildIndex] = compose;
         public static void Redirect(string from, string to) => Http.redirects.Add((from, to));
@@ -60,8 +57,6 @@ namespace UnityStandIn
             Input.EndFrame();
             PlayerPrefs.Reload();
         }
-
-        public static IEnumerable<GameObject> Objects => Engine.AllObjects();
 
         /// <summary>Finds an object by path: names from the outside in ("parent/child"), each step any
         /// depth below the one before; "name#N" takes the N-th (from 1) of same-named siblings. Active

@@ -290,8 +290,6 @@ namespace UnityEngine
             bool was = Engine.composing;
             Engine.composing = true;
             var go = new GameObject(name, source.transform.GetType()) { active = source.active };
-            go.components.Clear();
-            go.components.Add(go.transform);
             Engine.composing = was;
             go.transform.SetParent(parent);
             map[source] = go;
