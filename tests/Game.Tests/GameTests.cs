@@ -294,18 +294,9 @@ public class GameTests : GameTest
     public void WonSpinOpensTheWheelAndTheFreeGamesCountDownToThePayout()
     {
         token = EnterGame(1);
-        FixDeal("SPIN", 2);
-        Host.Click("betMax_Btn");
-        Assert.True(Until(() => Shown("draw_Btn"), 20));
-        Host.Run(0.1f);
-        for (int i = 1; i <= 4; i++) Host.Click(Hand(1, i));
-        Host.Click("draw_Btn");
-        Assert.True(Until(() => Shown("SpinWheel_Obj") && Shown("uiSpinButton"), 30), Host.Screen() + string.Join("\n", Host.Log.Where(l => !l.StartsWith("Sound"))));
+        WinASpinAndSpin();
         SpinWheel wheel = Host.Get<SpinWheel>("SpinWheel_Obj");
         int hands = TalviRio.Start.SceneKit.Get<int>(wheel, "spinWheelCounter");
-        Host.Run(0.6f);
-        Host.Click("uiSpinButton");
-        Assert.True(Until(() => Shown("uiCloseButton"), 8));
         Assert.Equal($"You Won {hands} Free Hands", Text("wonText"));
         Host.Click("uiCloseButton");
         Host.Frame();
@@ -332,6 +323,12 @@ public class GameTests : GameTest
         Assert.False(Shown("FooterTry_Deal_Spin"));
         Assert.Equal(RunTotal(), Text("win_Text"));
 
+        WinASpinAndSpin();
+    }
+
+    /// <summary>A max-bet deal whose pick is a spin, four aces held: the wheel opens and is spun.</summary>
+    void WinASpinAndSpin()
+    {
         FixDeal("SPIN", 2);
         Host.Click("betMax_Btn");
         Assert.True(Until(() => Shown("draw_Btn"), 20));
