@@ -83,24 +83,16 @@ public enum UniWebViewTransitionEdge { None, Top, Left, Bottom, Right }
 public class UniWebViewMessage
 {
     public string RawMessage { get; }
-    public string Scheme { get; }
     public string Path { get; }
-    public Dictionary<string, string> Args { get; } = new Dictionary<string, string>();
 
+    /// <summary>A page message such as "uniwebview://close?x=1": Path is "close".</summary>
     public UniWebViewMessage(string raw)
     {
         RawMessage = raw;
         int colon = raw.IndexOf("://", StringComparison.Ordinal);
-        Scheme = colon < 0 ? "" : raw.Substring(0, colon);
         string rest = colon < 0 ? raw : raw.Substring(colon + 3);
         int q = rest.IndexOf('?');
         Path = Uri.UnescapeDataString(q < 0 ? rest : rest.Substring(0, q)).TrimEnd('/');
-        if (q >= 0)
-            foreach (string pair in rest.Substring(q + 1).Split('&'))
-            {
-                string[] kv = pair.Split('=', 2);
-                Args[Uri.UnescapeDataString(kv[0])] = kv.Length > 1 ? Uri.UnescapeDataString(kv[1]) : "";
-            }
     }
 }
 
