@@ -165,6 +165,7 @@ namespace UnityEngine
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
         public string text => bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes);
+        public Texture2D texture => DownloadHandlerTexture.Decode(bytes);
         public override bool keepWaiting => !isDone;
 
         public WWW(string url) : this(url, new HttpRequestMessage(HttpMethod.Get, Http.Route(url))) { }

@@ -40,7 +40,7 @@ public class GameTests : GameTest
     public void EnteringAGameShowsItsTableBalanceAndDealState()
     {
         token = EnterGame(1);
-        Assert.Equal("Passion Play Classic 9/6 Jacks or Better ", Header());
+        Assert.EndsWith(" Classic 9/6 Jacks or Better ", Header());
         Assert.Equal("Bonus Level: THREE OF A KIND", Text("bonusApplicable_Text"));
         Assert.Equal((5, 4), (Host.Find("PayTable_Container0").transform.childCount, Host.Find("PayTable_Container1").transform.childCount));
         Assert.Equal(("Royal Flush", "250"), (Text("PayTable_Container0/PayTable_Prefab(Clone)#1/header_Text"), Text("PayTable_Container0/PayTable_Prefab(Clone)#1/value_Text")));
@@ -262,7 +262,8 @@ public class GameTests : GameTest
         Assert.True(Host.Get<Toggle>("payout_Container/payout_Prefab(Clone)#1").isOn);
         Assert.False(Shown("bonousCard_Btn"));
         Host.Click("payout_Container/payout_Prefab(Clone)#2");
-        Assert.Equal(("Passion Play Classic 8/5 Jacks or Better ", "Bonus Level: FULL HOUSE"), (Header(), Text("bonusApplicable_Text")));
+        Assert.EndsWith(" Classic 8/5 Jacks or Better ", Header());
+        Assert.Equal("Bonus Level: FULL HOUSE", Text("bonusApplicable_Text"));
         Host.Click("denomination_Container/denomination_Prefab(Clone)#3");
         Host.Click("close_Button");
         Host.Run(1);

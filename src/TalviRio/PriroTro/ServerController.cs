@@ -165,6 +165,7 @@ namespace TalviRio.PriroTro
             Texture2D texture2D = null;
             WWW www = new WWW(pUrl);
             yield return www;
+            texture2D = www.texture;
             pCallback(texture2D);
         }
 
@@ -173,6 +174,7 @@ namespace TalviRio.PriroTro
             Texture2D texture2D = null;
             WWW www = new WWW(pUrl);
             yield return www;
+            texture2D = www.texture;
             pCallback(pUrl, texture2D);
         }
 
