@@ -67,7 +67,6 @@ namespace UnityEngine.Networking
         internal readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
-        public bool isDone => result != Result.InProgress;
         public bool isNetworkError => result == Result.ConnectionError;
         public bool isHttpError => result == Result.ProtocolError;
 
@@ -160,17 +159,16 @@ namespace UnityEngine
 
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        public string url { get; }
-        public bool isDone { get; private set; }
+        bool isDone;
+        byte[] bytes;
         public string error { get; private set; }
-        public byte[] bytes { get; private set; }
         public string text => bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes);
         public Texture2D texture => DownloadHandlerTexture.Decode(bytes);
         public override bool keepWaiting => !isDone;
 
-        public WWW(string url) : this(url, new HttpRequestMessage(HttpMethod.Get, Http.Route(url))) { }
-        public WWW(string url, WWWForm form) : this(url, new HttpRequestMessage(HttpMethod.Post, Http.Route(url)) { Content = form.content }) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, Raw(url, postData, headers)) { }
+        public WWW(string url) : this(new HttpRequestMessage(HttpMethod.Get, Http.Route(url))) { }
+        public WWW(string url, WWWForm form) : this(new HttpRequestMessage(HttpMethod.Post, Http.Route(url)) { Content = form.content }) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(Raw(url, postData, headers)) { }
 
         static HttpRequestMessage Raw(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -181,9 +179,8 @@ namespace UnityEngine
             return m;
         }
 
-        WWW(string url, HttpRequestMessage message)
+        WWW(HttpRequestMessage message)
         {
-            this.url = url;
             Http.Send(message, (response, body, failure) =>
             {
                 if (failure != null) error = Http.ConnectionError(failure);

@@ -116,11 +116,6 @@ public class UniWebView : MonoBehaviour
     public Rect Frame;
     public RectTransform ReferenceRectTransform;
     public Color BackgroundColor;
-    public bool bouncesEnabled = true;
-    public bool shown;
-    public string url;
-    public string html;
-    public string content;
 
     void Awake()
     {
@@ -129,33 +124,26 @@ public class UniWebView : MonoBehaviour
         listener.AddComponent<UniWebViewNativeListener>();
     }
 
-    public void SetBouncesEnabled(bool enabled) => bouncesEnabled = enabled;
+    public void SetBouncesEnabled(bool enabled) { }
     public bool Show(bool fade = false, UniWebViewTransitionEdge edge = UniWebViewTransitionEdge.None, float duration = 0.4f, Action completionHandler = null)
     {
-        shown = true;
         completionHandler?.Invoke();
         return true;
     }
 
     public void Load(string url, bool skipEncoding = false, string readAccessURL = null)
     {
-        this.url = url;
         Http.Send(new HttpRequestMessage(HttpMethod.Get, Http.Route(url)), (response, body, failure) =>
         {
             if (this == null) return;
             if (failure != null) OnPageErrorReceived?.Invoke(this, -1, failure.Message);
-            else
-            {
-                content = body == null ? "" : System.Text.Encoding.UTF8.GetString(body);
-                if (response.IsSuccessStatusCode) OnPageFinished?.Invoke(this, (int)response.StatusCode, url);
-                else OnPageErrorReceived?.Invoke(this, (int)response.StatusCode, response.ReasonPhrase);
-            }
+            else if (response.IsSuccessStatusCode) OnPageFinished?.Invoke(this, (int)response.StatusCode, url);
+            else OnPageErrorReceived?.Invoke(this, (int)response.StatusCode, response.ReasonPhrase);
         });
     }
 
     public void LoadHTMLString(string htmlString, string baseUrl, bool skipEncoding = false)
     {
-        html = content = htmlString;
         Invoke(nameof(HtmlLoaded), 0f);
     }
     void HtmlLoaded() => OnPageFinished?.Invoke(this, 200, "about:blank");
