@@ -29,6 +29,7 @@ public class WebContainer : MonoBehaviour
     public void ShowWebView(bool IsUri, string Uri, string html)
     {
         IsActive = true;
+        CancelInvoke("IsActiveOff");
         uniWebView_Parent.SetActive(true);
         uniWebView.SetActive(true);
         // Each call adds a fresh UniWebView component, and UnityCloseButtonTapped destroys it
@@ -125,7 +126,7 @@ public class WebContainer : MonoBehaviour
     public void UnityCloseButtonTapped()
     {
         // Invoked by method name, so renaming IsActiveOff silently stops this. IsActive stays true
-        // for one second after the overlay closes.
+        // for one second after the overlay closes, unless ShowWebView opens it again first.
         Invoke("IsActiveOff", 1f);
 
         // Destroy any child object under the loader panel

@@ -99,7 +99,7 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         internal static bool mouseDown;
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
         internal static void EndFrame() { keys.Clear(); mouseDown = false; }
     }

@@ -51,6 +51,15 @@ public class AcrossScenesTests : GameTest
     }
 
     [Fact]
+    public void ASplashLoadedAgainHandsTheManagerToItsNewObject()
+    {
+        StartLoggedIn(Name);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+        Assert.True(Until(() => Host.ActiveScene == 0, 1) && Until(() => Host.ActiveScene == 2, 10));
+        Assert.True(GameManager.Instance != null);
+    }
+
+    [Fact]
     public void FailingBasicDataShowsItsAlert()
     {
         Program_Boot("http://127.0.0.1:9");

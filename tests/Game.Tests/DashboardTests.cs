@@ -38,7 +38,11 @@ public class DashboardTests : GameTest
         Host.Click("referashCash_Btn");
         Host.Run(0.2f);
         Assert.Equal("Unauthorised Access", Text("warning_Obj/message_Text"));
-        Assert.True(Until(() => Host.ActiveScene == 1, 1));
+        Assert.True(Until(() => Host.ActiveScene == 1 && Shown("UserName_Log_IF"), 1));
+        Host.Type("UserName_Log_IF", Name);
+        Host.Click("warning_Obj/close_btn");
+        Host.Run(0.5f);
+        Assert.Equal(Name, Text("UserName_Log_IF"));
     }
 
     [Fact]
@@ -196,6 +200,18 @@ public class DashboardTests : GameTest
     }
 
     static object Card(string suit, string rank) => new { suit, rank };
+
+    [Fact]
+    public void LeaderboardThatCannotConnectAlertsAndHidesTheLoader()
+    {
+        AtDashboard();
+        OpenMenu();
+        Host.Network(false);
+        Host.Click("LoaderboardBtn");
+        Host.Run(1);
+        Assert.True(Shown("warning_Obj"));
+        Assert.False(Shown("loader_Obj"));
+    }
 
     [Fact]
     public void LeaderboardShowsThePodiumTheRowsAndTheWinnersHandAndDrawsTheCacheAtOnce()

@@ -325,6 +325,12 @@ public class GameTests : GameTest
         Assert.Equal(RunTotal(), Text("win_Text"));
 
         WinASpinAndSpin();
+        int reports = 0;
+        wheel.ShowSpin("3,6,9", 9, 6, won => reports++);
+        Host.Click("uiSpinButton");
+        Assert.True(Until(() => Shown("uiCloseButton"), 8));
+        Host.Click("uiCloseButton");
+        Assert.Equal(1, reports);
     }
 
     /// <summary>A max-bet deal whose pick is a spin, four aces held: the wheel opens and is spun.</summary>

@@ -143,7 +143,7 @@ public class PublicCallsTests : GameTest
         runner.StartCoroutine(ServerController.downloadImage(peer.Url + "png", t => got.Add($"www {t.width}x{t.height}")));
         runner.StartCoroutine(ServerController.downloadImage(peer.Url + "png", (string u, Texture2D t) => got.Add($"www2 {u.EndsWith("png")} {t.width}x{t.height}")));
         Host.Run(0.5f);
-        Assert.Equal(new[] { "False" + "echo:{\"a\":1}", "image echo:{\"n\":\"?\"}", "tex 2x3", "url True", "id7 2", "www 2x3", "www2 True 2x3", "file echo:" }.OrderBy(s => s),
+        Assert.Equal(new[] { "False" + "echo:{\"a\":1}", "image echo:{\"n\":\"" + Encoding.Latin1.GetString(Encoding.UTF8.GetBytes("é")) + "\"}", "tex 2x3", "url True", "id7 2", "www 2x3", "www2 True 2x3", "file echo:" }.OrderBy(s => s),
             got.Select(g => g.StartsWith("file ") ? g.Substring(0, 10) : g).OrderBy(s => s));
         var put = peer.Seen.Single(s => s.path == "/put");
         Assert.Equal(("PUT", "application/json", "token"), (put.method, put.type, put.header));

@@ -67,9 +67,10 @@ namespace TalviRio.PriroTro
 
         public void ShowMessage(bool warning, string header, string message, float closeTime, bool autoClose)
         {
-            // Clears any earlier callback so a button press on this plain message cannot fire a
-            // stale action.
+            // Clears any earlier callback and pending auto-close so a button press or timer on this
+            // plain message cannot act for a stale one.
             action = null;
+            CancelInvoke("Close_Fun");
             // okBtn_bool and closeBtn_bool are left from the last call, but with no action they
             // are never read.
             ok_btn.gameObject.SetActive(false);
@@ -94,6 +95,7 @@ namespace TalviRio.PriroTro
         public void ShowMessage(bool warning, string header, string message, float closeTime, bool autoClose, Action<bool> action)
         {
             this.action = action;
+            CancelInvoke("Close_Fun");
             ok_btn.gameObject.SetActive(false);
             close_btn.gameObject.SetActive(true);
 
@@ -103,10 +105,11 @@ namespace TalviRio.PriroTro
             header_Text.text = header;
             message_Text.text = message;
 
-            // Auto-close reports true at once, before the timed close, so a later button press can
-            // report again and the callback may run twice.
+            // Auto-close reports true at once, before the timed close, and clears the callback so
+            // a later button press cannot report again.
             if (autoClose)
             {
+                this.action = null;
                 action(true);
                 Invoke("Close_Fun", closeTime);
             }
@@ -127,6 +130,7 @@ namespace TalviRio.PriroTro
         public void ShowMessage(bool warning, string header, string message, Action<bool> action)
         {
             this.action = action;
+            CancelInvoke("Close_Fun");
             ok_btn.gameObject.SetActive(true);
             close_btn.gameObject.SetActive(false);
 
@@ -152,6 +156,7 @@ namespace TalviRio.PriroTro
         public void ShowMessage_InReturn(bool warning, string header, string message, Action<bool> action)
         {
             this.action = action;
+            CancelInvoke("Close_Fun");
             ok_btn.gameObject.SetActive(true);
             close_btn.gameObject.SetActive(true);
 

@@ -129,8 +129,7 @@ namespace TalviRio.PriroTro
                 item.spin.transform.localPosition = Vector2.zero;
             }
 
-            // isSpin is only read here and never set in this class, so it stays false and the gift
-            // branch always runs.
+            // isSpin is set when the bonus shows the spin card, a multiplier of 0.
             if (isSpin)
             {
                 header_Text.text = "Your Spin";
@@ -198,6 +197,7 @@ namespace TalviRio.PriroTro
         public void ShowData_BonousCard(int index, string uri, long bonusCardMultiplier, float animationSpeed, System.Action action)
         {
             this.index = index;
+            isSpin = bonusCardMultiplier == 0;
 
             foreach (var item in bonousCards)
             {

@@ -19,6 +19,7 @@ namespace TalviRio.PriroTro
         [SerializeField] GameObject Message_Obj;
         [SerializeField] TMP_Text conectionErrorText;
         [SerializeField] Button tryAgainButton;
+        bool isOffline;
 
         #endregion
 
@@ -57,6 +58,7 @@ namespace TalviRio.PriroTro
                 // server answers.
                 if (Application.internetReachability == NetworkReachability.NotReachable)
                 {
+                    isOffline = true;
                     // The activeSelf check keeps the sound and vibration from repeating every poll
                     // while the dialog is open.
                     if (!Message_Obj.activeSelf)
@@ -68,10 +70,11 @@ namespace TalviRio.PriroTro
                 }
                 else
                 {
-                    // On reconnect it only plays a sound; the dialog stays up until Try Again
-                    // closes it.
-                    if (Message_Obj.activeSelf)
+                    // On reconnect it only plays a sound, once; the dialog stays up until Try
+                    // Again closes it.
+                    if (Message_Obj.activeSelf && isOffline)
                     {
+                        isOffline = false;
                         SoundManager.Instance.PopUpShow_Sound();
                     }
                 }

@@ -25,9 +25,10 @@ namespace TalviRio.PriroTro
             }
             else
             {
-                // This destroys only the component of the existing instance and leaves the new
-                // object in place. The new object is still marked DontDestroyOnLoad below.
+                // This destroys only the component of the existing instance, and the new object
+                // takes its place. The new object is still marked DontDestroyOnLoad below.
                 Destroy(Instance);
+                Instance = this;
             }
             DontDestroyOnLoad(gameObject);
             // Restores the denomination choice that the menu saves in PlayerPrefs, or 0 if none
@@ -77,7 +78,7 @@ namespace TalviRio.PriroTro
             // Input is ignored while webContainer reports itself active.
             if (webContainer.IsActive != true)
             {
-                if (Input.GetKey(KeyCode.Escape))
+                if (Input.GetKeyDown(KeyCode.Escape))
                 {
                     SoundManager.Instance.Click_Fun();
                     var scene = SceneManager.GetActiveScene();
@@ -130,10 +131,9 @@ namespace TalviRio.PriroTro
                         {
                             if (i.key == "IdealTimeOutInSeconds")
                             {
-                                // float.Parse uses the current culture, so a value like "300.5"
-                                // may fail to parse in locales that use a comma as the decimal
-                                // separator.
-                                Ideal_Time_Out = float.Parse(i.value);
+                                // The server writes a dotted number, so it is read the same in
+                                // every locale.
+                                Ideal_Time_Out = float.Parse(i.value, System.Globalization.CultureInfo.InvariantCulture);
                                 Invoke("StartIdealTimer", Ideal_Time_Out);
                                 isClick = true;
                             }

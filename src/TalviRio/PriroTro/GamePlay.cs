@@ -1455,7 +1455,7 @@ namespace TalviRio.PriroTro
                                     yield return new WaitForSeconds(AnimationSpeed);
                                 }
 
-                                if (LastPayout > 0)
+                                if (FinalPayOut > 0)
                                 {
                                     spinWinTotal_Text.text = FinalPayOut.ToString();
                                 }

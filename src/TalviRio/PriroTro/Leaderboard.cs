@@ -197,6 +197,7 @@ namespace TalviRio.PriroTro
                 else
                 {
                     // On a transport error, the raw response text is shown as the warning message.
+                    Loader.Instance.ShowLoader(false);
                     GameObject obj = GameManager.Instance.warning_Obj;
                     obj.SetActive(true);
                     obj.GetComponent<Alert>().ShowMessage(false, "Warning", pResponse, 2f, true, (bool arg) =>

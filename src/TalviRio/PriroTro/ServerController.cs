@@ -60,8 +60,8 @@ namespace TalviRio.PriroTro
         //</summary>
         public static IEnumerator PostRequest(string uri, string auth, string body, Action<bool, string> action)
         {
-            // Created without a using block, unlike GetRequest, so the request is not disposed
-            // here.
+            // Created without a using block, unlike GetRequest, so the request is disposed at the
+            // end.
             UnityWebRequest webRequest = new UnityWebRequest(uri, "POST");
             var bodyRaw = Encoding.UTF8.GetBytes(body);
             webRequest.uploadHandler = new UploadHandlerRaw(bodyRaw);
@@ -88,6 +88,7 @@ namespace TalviRio.PriroTro
             {
                 action.Invoke(false, webRequest.downloadHandler.text);
             }
+            webRequest.Dispose();
 
         }
 
@@ -124,6 +125,7 @@ namespace TalviRio.PriroTro
             {
                 action.Invoke(false, webRequest.downloadHandler.text);
             }
+            webRequest.Dispose();
 
         }
 
@@ -154,6 +156,7 @@ namespace TalviRio.PriroTro
                 print("Data" + www.text);
                 pCallback(www.text);
             }
+            www.Dispose();
         }
 
 
@@ -244,6 +247,7 @@ namespace TalviRio.PriroTro
                 if (req.isNetworkError || req.isHttpError)
                 {
                     Loader.Instance.ShowLoader(false);
+                    pCallback(pUrl, id, null);
                 }
                 else
                 {
@@ -267,8 +271,8 @@ namespace TalviRio.PriroTro
             headers.Add("Access-Control-Allow-Origin", "*");
             headers.Add("Content-Type", "application/json");
 
-            // ASCII encoding turns any non-ASCII character into '?'.
-            byte[] pData = Encoding.ASCII.GetBytes(pParams.ToCharArray());
+            // Sent as UTF-8, the encoding of JSON.
+            byte[] pData = Encoding.UTF8.GetBytes(pParams.ToCharArray());
             WWW wwwPostRequest = new WWW(pUrl, pData, headers);
             yield return wwwPostRequest;
             // The callback runs only when the error string is empty.

@@ -102,9 +102,7 @@ namespace TalviRio.PriroTro
 
                 pickerWheel.OnSpinEnd((WheelPiece wheelPiece) =>
                 {
-                    // action(true) runs here and again when either close button is pressed after a
-                    // win, so the caller receives true more than once.
-                    action(true);
+                    // The caller hears of the win once, when either close button is pressed.
                     Animation_Obj.SetActive(true);
                     SoundManager.Instance.Win_Fun();
                     uiSpinButton.gameObject.SetActive(false);
